@@ -95,6 +95,7 @@ namespace CymeRo
             // Applied once at start so the light matches the current setting before any change
             // event fires.
             ChangeGraphicsSetting(gameManager.thisUser.GetGraphicsValue());
+            SetupAds();
         }
 
         /// <summary>
@@ -270,8 +271,8 @@ namespace CymeRo
                 bases[i] = newBaseComponent;
             }
             // The code assumes exactly two bases here; index 1 must exist or this throws.
-            bases[0].enemyBase = bases[1].enemyBase;
-            bases[1].enemyBase = bases[0].enemyBase;
+            bases[0].enemyBase = bases[1];
+            bases[1].enemyBase = bases[0];
             //верные таргеты баз
             bases[0].thisBase.globalTarget = bases[1].transform;
             bases[1].thisBase.globalTarget = bases[0].transform;

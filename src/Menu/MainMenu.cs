@@ -85,6 +85,7 @@ namespace CymeRo.Menu
             gameManager.OnChgangeUserNameEvent += ChangeUserName;
             inputFieldNickName.onValueChanged.AddListener(CheckText);
             inputFieldNickName.onEndEdit.AddListener(CheckNickName);
+            wipeButton.onClick.AddListener(OnWipe);
             gameManager.OnChgangeCurrentUserEvent += ChangeUser;
             gameManager.thisUser.OnChgangeLanguageEvent += OnChangeLanguage;
             // Menu buttons stay hidden until Update sees the user data ready.
@@ -498,10 +499,9 @@ namespace CymeRo.Menu
                             // Если бонус совпадает
                             if (_unitStats.GetTypeStat() == typeStats)
                             {
-                                // This is assignment, not a sum: when several learned abilities
-                                // give the same stat type, the last match in loop order is
-                                // returned.
-                                bonusStat = _unitStats.GetCountStat();
+                                // A sum: several learned abilities of the same stat type all
+                                // apply, as the unit in battle gets each of them.
+                                bonusStat += _unitStats.GetCountStat();
                             }
                         }
                     }

@@ -333,9 +333,9 @@ namespace CymeRo.System
 
                 if (aITarget.target.health <= 0)
                 {
-                    // The reward bonus is truncated to an int before it is multiplied. A reward of
-                    // 10 with bonus 1.5 gives 10 + 10 × 1 = 20 gold.
-                    myBase.gold = (myBase.gold + aITarget.target.myReward + (aITarget.target.myReward * (int)myBase.curAIBehavior.rewardGoldBonus));
+                    // The reward bonus is the reward times rewardGoldBonus, rounded. A reward of
+                    // 10 with bonus 1.5 gives 10 + 15 = 25 gold.
+                    myBase.gold = (myBase.gold + aITarget.target.myReward + Mathf.RoundToInt(aITarget.target.myReward * myBase.curAIBehavior.rewardGoldBonus));
                 }
 
                 // Only non-AI bases gain experience, equal to the damage dealt. This is also

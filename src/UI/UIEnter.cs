@@ -1,6 +1,6 @@
 namespace CymeRo.UI
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.EventSystems;
     using Controller;

@@ -1,0 +1,61 @@
+// Stand-in for the engine's drawing and sound (UnityEngine: Camera, Light, RenderSettings, Material, Mesh, renderers, textures, audio): they hold values; nothing is drawn or heard.
+using System.Linq;
+
+namespace UnityEngine;
+
+public enum LightShadows { None, Hard, Soft }
+
+public class Camera : Behaviour
+{
+    public RenderTexture targetTexture;
+    public float fieldOfView = 60;
+    public static Camera main => Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+}
+
+public class Light : Behaviour
+{
+    public Color color = Color.white;
+    public float intensity = 1;
+    public LightShadows shadows;
+}
+
+public static class RenderSettings { public static Material skybox; }
+
+public class Material : Object
+{
+    public Color color = Color.white;
+}
+
+public class Mesh : Object { }
+public class Sprite : Object { }
+
+public class Texture : Object { public int width, height; }
+
+public class RenderTexture : Texture
+{
+    public int depth;
+    public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+}
+
+public class Renderer : Component
+{
+    public bool enabled = true;
+    public Material sharedMaterial;
+    public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+}
+
+public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
+
+public class AudioClip : Object { public float length = 1; }
+
+public class AudioSource : Behaviour
+{
+    public AudioClip clip;
+    public float volume = 1;
+    public bool loop;
+    float end = -1;
+    public bool isPlaying => clip != null && (loop ? end >= 0 : Time.time < end);
+    public void Play() => end = Time.time + (clip != null ? clip.length : 0);
+    public void PlayOneShot(AudioClip clip) { }
+    public void Stop() => end = -1;
+}
