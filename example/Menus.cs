@@ -68,7 +68,6 @@ namespace Example
             menu.logoutWindow = Window("LogoutWindow", t);
             menu.logoutButtonWindow = Add<UIMainButton>(menu.logoutWindow);
             menu.logoutButtonWindow.simpleButton = logout;
-            Add<UIMainButton>(Obj("Play", t)).simpleButton = logout;
             Add<UIMainButton>(Obj("Language", t)).simpleButton = logout;
 
             menu.settingsWindowPC = Window("SettingsPC", t);
@@ -101,6 +100,7 @@ namespace Example
                 menu.abilityLearningName[i] = Text("Ability" + i + "Choice", menu.abilityLearningButtons[i].transform);
             }
             menu.palyButtons = new[] { Obj("PlayActive", t), Obj("PlayLocked", t, false) };
+            Add<UIMainButton>(menu.palyButtons[0]).simpleButton = logout;
             menu.renderSpriteDummy = Add<RawImage>(Obj("DummyImage", t));
 
             stats.mainMenu = menu;

@@ -18,8 +18,8 @@ namespace Example
     public class Program
     {
         public const float frame = 0.02f;
-        readonly Scene scene;
-        readonly Dictionary<TMP_Text, string> shownTexts = new Dictionary<TMP_Text, string>();
+        public readonly Scene scene;
+        readonly Dictionary<Behaviour, string> shownTexts = new Dictionary<Behaviour, string>();
         readonly Dictionary<GameObject, bool> shownWindows = new Dictionary<GameObject, bool>();
 
         public Program(string saveFolder)
@@ -120,12 +120,13 @@ namespace Example
                         output.AppendLine((shown ? "[shown] " : "[hidden] ") + go.name);
                     shownWindows[go] = shown;
                 }
-                foreach (var text in go.GetComponents<TMP_Text>())
+                foreach (var text in go.GetComponents<Behaviour>())
                 {
-                    if (!go.activeInHierarchy || !text.enabled || string.IsNullOrEmpty(text.text)) continue;
-                    if (shownTexts.TryGetValue(text, out string last) && last == text.text) continue;
-                    shownTexts[text] = text.text;
-                    output.AppendLine(go.name + ": " + text.text);
+                    string shownText = (text as TMP_Text)?.text ?? (text as TMP_InputField)?.text;
+                    if (!go.activeInHierarchy || !text.enabled || string.IsNullOrEmpty(shownText)) continue;
+                    if (shownTexts.TryGetValue(text, out string last) && last == shownText) continue;
+                    shownTexts[text] = shownText;
+                    output.AppendLine(go.name + ": " + shownText);
                 }
             }
             foreach (var gone in shownWindows.Keys.Where(w => !w && shownWindows[w]).ToList())

@@ -82,6 +82,9 @@ namespace CymeRo
             isReadyUser = true;
         }
 
+        /// <summary>
+        /// Сделать пользователя текущим и сказать о нем и его имени
+        /// </summary>
         void SetUser(User user)
         {
             thisUser = user;

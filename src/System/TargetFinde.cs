@@ -17,7 +17,8 @@ namespace CymeRo.System
         void OnTriggerEnter(Collider other)
         {
             Unit otherUnit = other.GetComponent<Unit>();
-            if (otherUnit == null || otherUnit == unit) return;
+            // Зона еще не установлена (здание до StartUnit) или чужой коллайдер без юнита
+            if (unit == null || otherUnit == null || otherUnit == unit) return;
             if (otherUnit.numberTeam != unit.numberTeam) enemyTarget.Add(otherUnit);
             else allyTarget.Add(otherUnit);
         }
