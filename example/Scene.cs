@@ -353,6 +353,7 @@ namespace Example
 
             // Menu dummy and the camera that draws it
             var renderObject = Obj("RenderObject");
+            renderObject.transform.position = new Vector3(1000, 0, 0);
             var rotate = Add<UIRotateRenderObject>(renderObject);
             rotate.enabled = false;
             rotate.unitDummy = MakeUnit(Obj("Dummy", renderObject.transform), true);

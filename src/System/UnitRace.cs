@@ -56,13 +56,13 @@ namespace CymeRo.System
             foreach (Ability_BonusStats bonus in bonusStats) stats.Add(bonus.statBonus);
             foreach (Unit_Stats stat in stats)
             {
-                Weapon weapon = ForRace(stat.GetWeapon, unit.numberUnitRace);
+                Weapon weapon = stat.GetWeapon(unit.numberUnitRace);
                 if (weapon != null)
                 {
                     weapon.unit = unit;
                     weapon.SetupWeapon(unit.animationController.animator);
                 }
-                GameObject shell = ForRace(stat.GetShell, unit.numberUnitRace);
+                GameObject shell = stat.GetShell(unit.numberUnitRace);
                 if (shell != null) unit.curWeapon.weaponCharacteristics.shell = shell;
             }
 
@@ -87,15 +87,6 @@ namespace CymeRo.System
         {
             unit.health = GetStat(baseType, TypeStats.health, bonusStats);
             unit.armor = GetStat(baseType, TypeStats.armor, bonusStats);
-        }
-
-        /// <summary>
-        /// Оружие или снаряд записи для расы; null, если массив короче номера расы
-        /// </summary>
-        static T ForRace<T>(Func<int, T> getForRace, int numberRace) where T : class
-        {
-            try { return getForRace(numberRace); }
-            catch (IndexOutOfRangeException) { return null; }
         }
     }
 }
