@@ -19,7 +19,6 @@ namespace UnityEngine.Advertisements
         public static bool isInitialized { get; private set; }
         public static void Initialize(string gameId, bool testMode) => isInitialized = true;
         public static void AddListener(IUnityAdsListener listener) => listeners.Add(listener);
-        public static void RemoveListener(IUnityAdsListener listener) => listeners.Remove(listener);
         public static void Show(string placementId)
         {
             foreach (var l in listeners.ToArray())

@@ -19,8 +19,6 @@ public class AnimationClip : Object
     public float length = 1;
     public bool loop;
     public List<AnimationEvent> events = new List<AnimationEvent>();
-    public bool isLooping => loop;
-    public void AddEvent(AnimationEvent evt) => events.Add(evt);
 }
 
 public class Animator : Behaviour
@@ -35,11 +33,6 @@ public class Animator : Behaviour
     T Get<T>(string n) => prm.TryGetValue(n, out var v) && v is T t ? t : default;
     public void SetInteger(string name, int value) => prm[name] = value;
     public int GetInteger(string name) => Get<int>(name);
-    public void SetBool(string name, bool value) => prm[name] = value;
-    public bool GetBool(string name) => Get<bool>(name);
-    public void SetFloat(string name, float value) => prm[name] = value;
-    public float GetFloat(string name) => Get<float>(name);
-    public void SetTrigger(string name) => prm[name] = true;
 
     public void Play(string stateName)
     {

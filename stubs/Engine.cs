@@ -118,8 +118,6 @@ public class MonoBehaviour : Behaviour
 {
     internal bool awoken, started;
     public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
-    public void CancelInvoke() => Host.invokes.RemoveAll(i => i.m == this);
-    public bool IsInvoking() => Host.invokes.Any(i => i.m == this);
 }
 
 public class Transform : Component, IEnumerable
@@ -168,7 +166,6 @@ public class Transform : Component, IEnumerable
         get => p == null ? lr : p.rotation * lr;
         set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value;
     }
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 forward => rotation * Vector3.forward;
     public Vector3 right => rotation * Vector3.right;
     public Vector3 up => rotation * Vector3.up;
@@ -182,8 +179,6 @@ public static class Time { public static float deltaTime, fixedDeltaTime = 0.02f
 
 public static class Debug
 {
-    public static void Log(object message) => Console.Error.WriteLine(message);
-    public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
     public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 }
 

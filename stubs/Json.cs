@@ -48,7 +48,6 @@ public static class JsonUtility
         return (T)o;
     }
 
-    public static void FromJsonOverwrite(string json, object objectToOverwrite) => Read(JsonNode.Parse(json).AsObject(), ref objectToOverwrite);
 
     static void Read(JsonObject j, ref object o)
     {

@@ -48,12 +48,8 @@ namespace UnityEngine.AI
         public Vector3 velocity;
         bool hasDest;
         Vector3 dest;
-        public bool hasPath => hasDest;
-        public Vector3 destination { get => dest; set => SetDestination(value); }
         public bool SetDestination(Vector3 target) { dest = target; hasDest = true; return true; }
-        public void ResetPath() { hasDest = false; velocity = Vector3.zero; }
         Vector3 Flat => new Vector3(dest.x, transform.position.y, dest.z) - transform.position;
-        public float remainingDistance => hasDest ? Flat.magnitude : 0;
 
         internal void Step(float dt)
         {

@@ -1,6 +1,4 @@
 // Stand-in for the engine's drawing and sound (UnityEngine: Camera, Light, RenderSettings, Material, Mesh, renderers, textures, audio): they hold values; nothing is drawn or heard.
-using System.Linq;
-
 namespace UnityEngine;
 
 public enum LightShadows { None, Hard, Soft }
@@ -8,8 +6,6 @@ public enum LightShadows { None, Hard, Soft }
 public class Camera : Behaviour
 {
     public RenderTexture targetTexture;
-    public float fieldOfView = 60;
-    public static Camera main => Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 }
 
 public class Light : Behaviour
@@ -21,13 +17,9 @@ public class Light : Behaviour
 
 public static class RenderSettings { public static Material skybox; }
 
-public class Material : Object
-{
-    public Color color = Color.white;
-}
+public class Material : Object { }
 
 public class Mesh : Object { }
-public class Sprite : Object { }
 
 public class Texture : Object { public int width, height; }
 
@@ -41,7 +33,6 @@ public class Renderer : Component
 {
     public bool enabled = true;
     public Material sharedMaterial;
-    public Material material { get => sharedMaterial; set => sharedMaterial = value; }
 }
 
 public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
@@ -50,12 +41,6 @@ public class AudioClip : Object { public float length = 1; }
 
 public class AudioSource : Behaviour
 {
-    public AudioClip clip;
     public float volume = 1;
-    public bool loop;
-    float end = -1;
-    public bool isPlaying => clip != null && (loop ? end >= 0 : Time.time < end);
-    public void Play() => end = Time.time + (clip != null ? clip.length : 0);
     public void PlayOneShot(AudioClip clip) { }
-    public void Stop() => end = -1;
 }
