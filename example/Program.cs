@@ -66,12 +66,15 @@ namespace Example
                             if (rest == "exit" && c is IPointerExitHandler exit) exit.OnPointerExit(new PointerEventData());
                         }
                         break;
-                    case "axis": Input.SetAxis(words[1], Number(rest)); break;
+                    case "axis":
+                        int last = line.TrimEnd().LastIndexOf(' ');
+                        Input.SetAxis(line.Substring(5, last - 5).Trim(), Number(line.Substring(last)));
+                        break;
                     case "wait": seconds = Number(words[1]); break;
                     default: return "unknown action: " + words[0] + "\n";
                 }
             }
-            catch (Exception e) when (e is NullReferenceException || e is IndexOutOfRangeException || e is ArgumentException)
+            catch (Exception e) when (e is NullReferenceException || e is IndexOutOfRangeException || e is ArgumentException || e is FormatException)
             {
                 return "can't do that: " + line + "\n";
             }

@@ -192,7 +192,7 @@ public static class Application
 
 public static class Input
 {
-    static Dictionary<string, float> axes = new Dictionary<string, float>();
+    internal static Dictionary<string, float> axes = new Dictionary<string, float>();
     public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
     public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 }
@@ -216,6 +216,7 @@ public static class Host
         objects.Clear(); destroys.Clear(); invokes.Clear(); touching.Clear();
         Time.time = 0; Time.deltaTime = 0; Time.fixedDeltaTime = 0.02f;
         quit = false;
+        Input.axes.Clear();
         Advertisements.Advertisement.Reset();
     }
 
