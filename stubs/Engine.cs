@@ -73,14 +73,6 @@ public sealed class GameObject : Object
     }
     public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
     public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-    public T GetComponentInChildren<T>()
-    {
-        var c = GetComponent<T>();
-        if (c != null) return c;
-        foreach (var k in transform.kids)
-            if (k.go.active) { c = k.go.GetComponentInChildren<T>(); if (c != null) return c; }
-        return default;
-    }
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
     public Component AddComponent(Type type)
     {
@@ -107,7 +99,6 @@ public class Component : Object
     public override string name { get => go.name; set => go.name = value; }
     public T GetComponent<T>() => go.GetComponent<T>();
     public T[] GetComponents<T>() => go.GetComponents<T>();
-    public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
     public void SendMessage(string methodName) => go.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 }
@@ -167,11 +158,8 @@ public class Transform : Component, IEnumerable
         set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value;
     }
     public Vector3 forward => rotation * Vector3.forward;
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
     public void Rotate(float xAngle, float yAngle, float zAngle) => lr = lr * Quaternion.Euler(xAngle, yAngle, zAngle);
     public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-    public void LookAt(Transform target) => LookAt(target.position);
     internal void CopyLocal(Transform o) { lp = o.lp; lr = o.lr; ls = o.ls; }
 }
 
@@ -239,7 +227,7 @@ public static class Host
 
         Starts();
         Send("FixedUpdate");
-        foreach (var r in Comps<Rigidbody>()) if (!r.isKinematic) r.transform.position += r.velocity * delta;
+        foreach (var r in Comps<Rigidbody>()) r.transform.position += r.velocity * delta;
         foreach (var a in Comps<NavMeshAgent>()) a.Step(delta);
         Triggers(Comps<Collider>().ToList());
         foreach (var i in invokes.Where(i => i.t <= Time.time + 1e-5f).OrderBy(i => i.t).ToList())

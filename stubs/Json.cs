@@ -44,12 +44,11 @@ public static class JsonUtility
     public static T FromJson<T>(string json)
     {
         object o = Host.New(typeof(T));
-        Read(JsonNode.Parse(json).AsObject(), ref o);
+        Read(JsonNode.Parse(json).AsObject(), o);
         return (T)o;
     }
 
-
-    static void Read(JsonObject j, ref object o)
+    static void Read(JsonObject j, object o)
     {
         foreach (var f in Host.Fields(o.GetType()))
         {
@@ -74,7 +73,7 @@ public static class JsonUtility
         }
         if (!(n is JsonObject jo) || !t.IsDefined(typeof(SerializableAttribute), false)) return old;
         object o = old ?? Host.New(t);
-        Read(jo, ref o);
+        Read(jo, o);
         return o;
     }
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public bool useGravity = true, isKinematic;
+        public bool useGravity = true;
         public float mass = 1;
         public void AddForce(Vector3 force) => velocity += force * Time.fixedDeltaTime / mass;
     }
@@ -43,9 +43,8 @@ namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, stoppingDistance;
+        public float speed = 3.5f;
         public bool isStopped;
-        public Vector3 velocity;
         bool hasDest;
         Vector3 dest;
         public bool SetDestination(Vector3 target) { dest = target; hasDest = true; return true; }
@@ -53,13 +52,10 @@ namespace UnityEngine.AI
 
         internal void Step(float dt)
         {
-            velocity = Vector3.zero;
             if (isStopped || !hasDest) return;
             var d = Flat; float m = d.magnitude;
-            if (m <= stoppingDistance || m < 1e-4f) return;
-            float move = Math.Min(speed * dt, m - stoppingDistance);
-            velocity = d / m * speed;
-            transform.position += d / m * move;
+            if (m < 1e-4f) return;
+            transform.position += d / m * Math.Min(speed * dt, m);
             transform.rotation = Quaternion.LookRotation(d);
         }
     }

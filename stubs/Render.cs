@@ -21,12 +21,11 @@ public class Material : Object { }
 
 public class Mesh : Object { }
 
-public class Texture : Object { public int width, height; }
+public class Texture : Object { }
 
 public class RenderTexture : Texture
 {
-    public int depth;
-    public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+    public RenderTexture(int width, int height, int depth) { }
 }
 
 public class Renderer : Component
@@ -37,7 +36,7 @@ public class Renderer : Component
 
 public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
 
-public class AudioClip : Object { public float length = 1; }
+public class AudioClip : Object { }
 
 public class AudioSource : Behaviour
 {
