@@ -45,9 +45,9 @@ namespace Tests
             var game = Game.SignedIn("alice", folder);
             game.Act("click MainMenu(Clone) OnOpenSettingWindow");
             Assert.Contains("GraphicsValue: 60", game.Act("slide GraphicsSlider 0.6"));
-            // Typed above the maximum: clamped to 100.
-            game.Act("type VolumeValue 150");
-            Assert.Equal("100", Game.Find<TMP_InputField>("VolumeValue").text);
+            // Typed above the maximum, from the default 50: clamped to 100, and 1 is kept.
+            game.Act("type SensitivityYValue 300");
+            Assert.Equal("100", Game.Find<TMP_InputField>("SensitivityYValue").text);
             game.Act("type SensitivityXValue 40");
             game.Act("click MainMenu(Clone) ChangeSettings");
             Game.Exit(game);
@@ -58,8 +58,8 @@ namespace Tests
             var user = game.scene.gameManager.thisUser;
             Assert.Equal("aliceNick", user.GetUserName());
             Assert.Equal(3, user.GetGraphicsValue());
-            Assert.Equal(1, user.GetVolumeGameValue());
             Assert.Equal(0.4f, user.GetCameraSensitivity().x, 3);
+            Assert.Equal(1, user.GetCameraSensitivity().y, 3);
             game.Act("click MainMenu(Clone) OnOpenSettingWindow");
             Assert.Equal(0.6f, Game.Find<SettingsPanel>("Graphics").valueSetting, 3);
         }

@@ -41,7 +41,7 @@ namespace CymeRo.Menu
                 // Typed text is read as a percentage, so 37 becomes 0.37; this matches the display
                 // only when factorValue is 100.
                 ChangeValueSlider(parsedValue / 100);
-                OnChangeValueSetting(parsedValue / 100);
+                OnChangeValueSetting(slider.value);
             });
         }
 
