@@ -305,6 +305,7 @@ public static class Host
         if (o is GameObject g)
         {
             foreach (var k in g.transform.kids.ToArray()) Kill(k.go);
+            foreach (var m in g.comps.OfType<MonoBehaviour>().Where(m => m.awoken).ToArray()) Call(m, "OnDestroy", 0, null);
             foreach (var c in g.comps) c.destroyed = true;
             g.transform.p?.kids.Remove(g.transform);
             objects.Remove(g);

@@ -49,6 +49,11 @@ namespace Tests
             game.Act("type SensitivityYValue 300");
             Assert.Equal("100", Game.Find<TMP_InputField>("SensitivityYValue").text);
             game.Act("type SensitivityXValue 40");
+            // A panel shown at another factor reads typed text by that factor.
+            var volume = Game.Find<SettingsPanel>("Volume");
+            volume.factorValue = volume.maxValue = 10;
+            game.Act("type VolumeValue 4");
+            Assert.Equal(0.4f, volume.valueSetting, 3);
             game.Act("click MainMenu(Clone) ChangeSettings");
             Game.Exit(game);
             Assert.True(Host.quit);

@@ -113,6 +113,27 @@ namespace Tests
             game.Act("click MainMenu(Clone) OnOpenStatWindow");
             Assert.Single(list.improvementStrings);
             Assert.Equal(1, list.contentObject.childCount);
+
+            // Through the list: a kind fills the started row's free cell and is named; a third opens
+            // a row; a kind shown before, also in a last cell, adds to its own cell, a percent too.
+            var user = game.scene.gameManager.thisUser;
+            var rows = list.improvementStrings;
+            var kind = ImprovementList.TypeValue.adding;
+            list.SpawnString(user, ImprovementList.DataString.TypeImprovement.armor, 1, kind, false, false);
+            Assert.Equal("Armor", rows[0].nameText[1].text);
+            list.SpawnString(user, ImprovementList.DataString.TypeImprovement.dodge, 0.15f, kind, true, true);
+            list.SpawnString(user, ImprovementList.DataString.TypeImprovement.attack, 2, kind, false, false);
+            list.SpawnString(user, ImprovementList.DataString.TypeImprovement.dodge, 0.05f, kind, true, true);
+            list.SpawnString(user, ImprovementList.DataString.TypeImprovement.armor, 1, kind, false, false);
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(new[] { "+" + string.Format("{0:N2}", 6f), "+" + string.Format("{0:N2}", 2f) }, System.Array.ConvertAll(rows[0].countText, t => t.text));
+            Assert.Equal(("+20%", 1), (rows[1].countText[0].text, rows[1].busyCell));
+
+            // Closed rows no longer follow the language.
+            var closedName = rows[0].nameText[0];
+            game.Act("click MainMenu(Clone) OnCloseStatWindow");
+            game.Act("click Language OnChangeLanguage 1");
+            Assert.Equal("Attack", closedName.text);
         }
 
         [Fact]

@@ -22,21 +22,22 @@ namespace CymeRo.Menu
             bool isFixedString = true;
             ImprovementString curImprovementString = new ImprovementString();
             // Поиск и добавление данных в существующую строку
-            for (int i = 0, c = improvementStrings.Count; i < c; i++)
+            for (int i = 0, c = improvementStrings.Count; i < c && isFixedString; i++)
             {
                 curImprovementString = improvementStrings[i];
 
                 // Поиск пустой ячейки для формирования строки
-                for (int w = 0; w < (curImprovementString.maxCell - 1); w++)
+                for (int w = 0; w < curImprovementString.busyCell; w++)
                 {
                     // Поиск существующих данных для дополнения строки
                     if (typeImprovement == curImprovementString.typeDataString[w])
                     {
                         indexImprovenemt = w;
                         isFixedString = false;
-                        // The running total is read back from the displayed text, so that text
-                        // must stay parseable as a float.
-                        countImprovenemt = float.Parse(curImprovementString.countText[w].text);
+                        // The running total is read back from the displayed text, without its sign
+                        // and percent; a whole percent is scaled back to a fraction.
+                        countImprovenemt = float.Parse(curImprovementString.countText[w].text.Trim('+', '-', '%'));
+                        if (isInt && isPercent) { countImprovenemt = countImprovenemt / 100; }
                         break;
                     }
                 }
@@ -73,7 +74,7 @@ namespace CymeRo.Menu
                     // Only cells 0 and 1 get localised names. namesString holds English at index 0
                     // and Russian at index 1.
                     if (indexImprovenemt == 0) { curImprovementString.namesStringCellOne = dataString[i].namesString; }
-                    if (indexImprovenemt == 1) { curImprovementString.namesStringCellTwo = dataString[i].namesString; }
+                    if (indexImprovenemt == 1) { curImprovementString.namesStringCellTwo = dataString[i].namesString; curImprovementString.ChangeLanguage(curUser.GetLanguage()); }
                 }
             }
 
@@ -90,9 +91,8 @@ namespace CymeRo.Menu
                 // Percent values are stored as fractions, so 0.15 is shown as 15 followed by the
                 // percent sign.
                 if (isPercent) { countImprovenemt = countImprovenemt * 100; }
-                // The int path parses the float's text, so the total must be a whole number after
-                // scaling.
-                finalString = finalString + int.Parse(countImprovenemt.ToString());
+                // The int path rounds the total to a whole number after scaling.
+                finalString = finalString + Mathf.RoundToInt(countImprovenemt);
             }
             else
             {

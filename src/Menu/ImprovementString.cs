@@ -26,11 +26,16 @@ namespace CymeRo.Menu
             ChangeLanguage(thisUser.GetLanguage());
         }
 
+        void OnDestroy()
+        {
+            thisUser.OnChgangeLanguageEvent -= ChangeLanguage;
+        }
+
         /// <summary>
         /// The language number indexes both name arrays, so each array needs an entry for every
         /// language.
         /// </summary>
-        void ChangeLanguage(int numberLanguage)
+        public void ChangeLanguage(int numberLanguage)
         {
             nameText[0].text = namesStringCellOne[numberLanguage];
             // The second cell is named only when both cells are occupied.

@@ -92,8 +92,11 @@ namespace CymeRo.Menu
             EnabledButtonsUI(false);
             logoutButtonWindow.gameManager = gameManager;
 
+#if UNITY_STANDALONE
             settingsWindow = settingsWindowPC;
+#else
             settingsWindow = settingsWindowMobile;
+#endif
         }
 
         void OnWipe()

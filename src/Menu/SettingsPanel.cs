@@ -27,7 +27,7 @@ namespace CymeRo.Menu
         {
             valueText.onEndEdit.AddListener(CheckMaxValue);
             // Moving the slider rewrites the text, which also fires the text listener with the
-            // same value scaled back by 100.
+            // same value scaled back by factorValue.
             slider.onValueChanged.AddListener((float sliderValue) => {
                 ChangeValueText(slider.value);
                 OnChangeValueSetting(slider.value);
@@ -38,9 +38,8 @@ namespace CymeRo.Menu
                 // value is kept.
                 if (!float.TryParse(valueText.text, out parsedValue))
                     return;
-                // Typed text is read as a percentage, so 37 becomes 0.37; this matches the display
-                // only when factorValue is 100.
-                ChangeValueSlider(parsedValue / 100);
+                // Typed text is divided by factorValue, so 37 becomes 0.37 with a factor of 100.
+                ChangeValueSlider(parsedValue / factorValue);
                 OnChangeValueSetting(slider.value);
             });
         }

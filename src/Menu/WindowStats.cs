@@ -34,8 +34,7 @@ namespace CymeRo.Menu
                 TypeStats typeStats = (TypeStats)i;
                 float bonus = mainMenu.GetBonusState(typeStats, dummy.numberUnitRace, dummy.numberUnitType);
                 if (bonus == 0) continue;
-                // Dodge (1 = 1%) and price are whole numbers; the others are shown as 0.00,
-                // since the int path would fail to parse a fraction.
+                // Dodge (1 = 1%) and price are whole numbers; the others are shown as 0.00.
                 bool isInt = typeStats == TypeStats.dodge || typeStats == TypeStats.price;
                 improvementList.SpawnString(mainMenu.gameManager.thisUser, (ImprovementList.DataString.TypeImprovement)i, Mathf.Abs(bonus),
                     bonus > 0 ? ImprovementList.TypeValue.adding : ImprovementList.TypeValue.deduct, isInt, false);

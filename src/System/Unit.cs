@@ -186,7 +186,7 @@ namespace CymeRo.System
                 if (targetFinde.allyTarget.Count > 0 && targetFinde.enemyTarget.Count == 0) { targetFinde.CheckAllyTarget(); }
                 // When there is no target, or the unit target has died, the unit falls back to the
                 // global target.
-                if (aITarget.typeTarget == AITarget.TypeTarget.noTarget || aITarget.target.health <= 0 && aITarget.typeTarget == AITarget.TypeTarget.unit)
+                if (aITarget.typeTarget == AITarget.TypeTarget.noTarget || aITarget.typeTarget == AITarget.TypeTarget.unit && aITarget.target.health <= 0)
                 {
                     aITarget.FixedTarget(globalTarget);
                 }
